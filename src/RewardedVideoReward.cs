@@ -2,14 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public enum RewardedVideoType
-{
-    ModeReward,
-    LevelReward,
-    TimeReward,
-    none,
-}
-
 public class RewardedVideoReward : MonoBehaviour
 {
     public static RewardedVideoReward instance = null;

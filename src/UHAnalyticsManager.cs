@@ -4,6 +4,7 @@
  */
 using UnityEngine;
 using System;
+using Analytics;
 
 public class UHAnalyticsManager : MonoBehaviour
 {
@@ -17,11 +18,12 @@ public class UHAnalyticsManager : MonoBehaviour
 
     void Awake()
     {
-
+        MonoSingleton<Flurry>.Instance.StartSession(_androidApiKey);
     }
 
 	public void logEvent() 
 	{
+		MonoSingleton<Flurry>.Instance.LogEvent("Log Event");
 	}
 	
 	/// <summary>

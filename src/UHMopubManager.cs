@@ -11,7 +11,6 @@ using System;
 using UnityEngine;
 using Sdkbox;
 using UnityEngine.Events;
-using Utilities;
 
 /// <summary>
 /// Serializable so Unity can edit and save the placeholder ad's image, close button and
