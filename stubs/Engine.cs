@@ -272,7 +272,7 @@ namespace UnityEngine
         {
             target.destroyed = true;
             GameObject go = target as GameObject;
-            if (go != null)
+            if (target is GameObject)
             {
                 objects.Remove(go);
                 foreach (Component component in go.components)
