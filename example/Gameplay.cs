@@ -42,11 +42,13 @@ public static partial class Scenes
         water.AddComponent<MeshRenderer>();
         water.AddComponent<Water>();
 
+        GameObject lands = Obj("Lands");
+        GameObject parkings = Obj("Parkings");
         vehicle.tractor_positions = new[] { Place("TractorStart1", 0f, 0f), Place("TractorStart2", 0f, -10f), Place("TractorStart3", 0f, -20f) };
         vehicle.vehicle_pos = new[] { Place("HarvesterSpot1", 55f, 5f), Place("HarvesterSpot2", 55f, -5f) };
         targets.first_target = new[] { Place("PloughStand", 10f, 0f).transform, Place("PlanterStand", 10f, 10f).transform, Place("SprayerStand", 10f, 20f).transform,
-            Trigger("WheatLand", null, "Cultivation", 0f, 50f).transform, Place("LoadingPoint", 60f, 0f).transform, null };
-        targets.rice_target = Trigger("RiceLand", null, "Cultivation", -50f, 50f).transform;
+            Trigger("WheatLand", lands, "Cultivation", 0f, 50f).transform, Place("LoadingPoint", 60f, 0f).transform, null };
+        targets.rice_target = Trigger("RiceLand", lands, "Cultivation", -50f, 50f).transform;
 
         GameObject crops = Place("Crops", 0f, 50f);
         for (int i = 1; i <= 10; i++)
@@ -63,13 +65,13 @@ public static partial class Scenes
             patch.AddComponent<MeshRenderer>().material.name = "soil";
         task.materials = new[] { new Material { name = "sown_soil" }, new Material { name = "wheat_sprayed" }, new Material { name = "rice_sprayed" } };
 
-        Trigger("HarvesterParking", null, "Untagged", 30f, 0f).AddComponent<Parking>();
-        Trigger("WrongParking", null, "Finish", 30f, -20f).AddComponent<Parking>();
+        Trigger("HarvesterParking", parkings, "Untagged", 30f, 0f).AddComponent<Parking>();
+        Trigger("WrongParking", parkings, "Finish", 30f, -20f).AddComponent<Parking>();
         Trigger("LoadCrops", targets.first_target[4].gameObject, "LoadCrops", 0f, 0f);
         task.loading_crops_particle = new[] { Obj("WheatLoading", targets.first_target[4].gameObject, false), Obj("RiceLoading", targets.first_target[4].gameObject, false) };
         task.loading_indicator = new[] { Img("LoadingMarker1", null, "loading_marker", false).gameObject, Img("LoadingMarker2", null, "loading_arrow", false).gameObject };
         task.loading_crops_indicator = task.loading_indicator;
-        task.trolly_parking = new[] { Trigger("TrolleyParking", null, "Untagged", 60f, 30f), Trigger("TrolleyParking2", null, "Untagged", 60f, -30f) };
+        task.trolly_parking = new[] { Trigger("TrolleyParking", parkings, "Untagged", 60f, 30f), Trigger("TrolleyParking2", parkings, "Untagged", 60f, -30f) };
         foreach (GameObject parking in task.trolly_parking)
         {
             parking.AddComponent<Parking>();

@@ -140,11 +140,16 @@ public static class Program
         if (player != null)
         {
             Vector3 forward = player.transform.forward;
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "player {0} at {1} heading {2:F0} speed {3:F1}", player.name,
-                player.transform.position, (Mathf.Atan2(forward.x, forward.z) * Mathf.Rad2Deg + 360f) % 360f, player.GetComponent<VehicleController>().speed));
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "player {0} at {1} heading {2:F0} speed {3:F1}, camera at {4}", player.name,
+                player.transform.position, Heading(forward), player.GetComponent<VehicleController>().speed, Camera.main.transform.position));
         }
         if (GUI.drawn.Count > 0)
             Console.WriteLine("debug menu: " + string.Join(" ", GUI.drawn));
+    }
+
+    static float Heading(Vector3 forward)
+    {
+        return (Mathf.Atan2(forward.x, forward.z) * Mathf.Rad2Deg + 360f) % 360f;
     }
 
     static void Show(GameObject go, string indent)
@@ -160,6 +165,13 @@ public static class Program
                 line += string.Format(CultureInfo.InvariantCulture, " fill {0:F2}", ((Image)c).fillAmount);
             else if (c is Slider)
                 line += string.Format(CultureInfo.InvariantCulture, " value {0:F2}", ((Slider)c).value);
+            else if (c is PlayerTarget && ((PlayerTarget)c).target != null)
+                line += " pointing at " + ((PlayerTarget)c).target.name;
+            else if (c is HarvestingRoller)
+            {
+                Vector3 up = go.transform.localRotation * Vector3.up;
+                line += string.Format(CultureInfo.InvariantCulture, " turned {0:F0}", (Mathf.Atan2(up.z, up.y) * Mathf.Rad2Deg + 360f) % 360f);
+            }
             else if (c is AudioSource)
                 line += string.Format(CultureInfo.InvariantCulture, " volume {0:F2}", ((AudioSource)c).volume);
         }

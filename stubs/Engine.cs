@@ -26,6 +26,9 @@ namespace UnityEngine
         static List<Action> later = new List<Action>();
         static readonly List<Object> doomed = new List<Object>();
         static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
+        /// <summary>How many frames a background load takes.</summary>
+        public static int asyncLoadFrames = 20;
+        internal static int loadFrames;
         internal static int nextScene = -1;
         internal static AsyncOperation loading;
         static int quiet;
@@ -290,7 +293,7 @@ namespace UnityEngine
                 Kill(target);
             doomed.Clear();
 
-            if (nextScene < 0)
+            if (nextScene < 0 || loadFrames-- > 0)
                 return;
             int scene = nextScene;
             AsyncOperation operation = loading;

@@ -501,11 +501,14 @@ namespace UnityEngine
         public static void LoadLevel(int index)
         {
             LoadLevelAsync(index);
+            Engine.loadFrames = 0;
         }
 
+        /// <summary>Loads in the background: the scene changes after Engine.asyncLoadFrames frames.</summary>
         public static AsyncOperation LoadLevelAsync(int index)
         {
             Engine.nextScene = index;
+            Engine.loadFrames = Engine.asyncLoadFrames;
             Engine.loading = new AsyncOperation();
             return Engine.loading;
         }
