@@ -38,6 +38,7 @@ public static class Program
 
     static void Command(string line)
     {
+        int scene = Application.loadedLevel;
         int space = line.IndexOf(' ');
         string verb = space < 0 ? line : line.Substring(0, space);
         string rest = space < 0 ? string.Empty : line.Substring(space + 1).Trim();
@@ -64,10 +65,7 @@ public static class Program
         else if ((verb == "enter" || verb == "exit") && Active<Collider>(rest) != null)
             Touch(Active<Collider>(rest), verb == "enter");
         else if (verb == "wait" && isNumber && number >= 0f)
-        {
-            Engine.Run(number);
-            return;
-        }
+            Engine.Run(number - Engine.step);
         else if (verb == "gui" && rest.Length > 0)
             GUI.tap = rest;
         else if (verb == "show")
@@ -77,7 +75,6 @@ public static class Program
             Console.WriteLine("can't do '" + line + "': " + Why(verb, rest));
             return;
         }
-        int scene = Application.loadedLevel;
         Engine.Frame();
         // A new scene's scripts start in the frame after its load.
         if (Application.loadedLevel != scene)
