@@ -86,4 +86,53 @@ public class GameplayTests
         Assert.Contains("CompletePanel", game.Shown(4));
         Assert.Contains("WheatLevel=1", game.prefs);
     }
+
+    [Fact]
+    public void PlantingAndSprayingCountEachCropMetUntilComplete()
+    {
+        Game planting = Play("Wheat", 2, "enter Crop1; click AttachPlanter; show; click PlanterOn; enter Crop1; enter Crop2; show; enter Crop3; enter Crop4; enter Crop5; wait 6; show");
+        Assert.Contains("Crop1", planting.Shown(0));
+        Assert.Contains("PlanterOn [planteron]", planting.Shown(0));
+        Assert.Contains("PlanterParticles", planting.Shown(1));
+        Assert.DoesNotContain("Crop1\n", planting.Shown(1));
+        Assert.Contains("fill 0.40", planting.Shown(1));
+        Assert.Contains("CompletePanel", planting.Shown(2));
+
+        Game spraying = Play("Rice", 3, "click AttachSprayer; click SprayOn; enter Crop1; enter Crop2; enter Crop3; show; enter Crop4; enter Crop5; enter Crop6; enter Crop7; enter Crop8; enter Crop9; wait 6; show; enter Crop10; wait 6; show");
+        Assert.Contains("fill 0.30", spraying.Shown(0));
+        Assert.DoesNotContain("CompletePanel", spraying.Shown(1));
+        Assert.Contains("CompletePanel", spraying.Shown(2));
+    }
+
+    [Fact]
+    public void HarvestingTurnsTheRollerAndParkingCompletes()
+    {
+        Game game = Play("Wheat", 4, "show; click HarvestOn; wait 0.25; show; click HarvestOff; show; wait 1; show; enter HarvesterParking; wait 6; show", "WheatLevel=3\n");
+        Assert.Contains("Roller turned 0", game.Shown(0));
+        Assert.Contains("Roller turned 60", game.Shown(1));
+        Assert.Contains("HarvestOff [harvestoff]", game.Shown(1));
+        Assert.Contains("Roller turned 70", game.Shown(2));
+        Assert.Contains("Roller turned 70", game.Shown(3));
+        Assert.Contains("HarvestOn [harveston]", game.Shown(3));
+        Assert.Contains("CompletePanel", game.Shown(4));
+        Assert.Contains("WheatLevel=4", game.prefs);
+    }
+
+    [Fact]
+    public void LoadingCropsPilesStockThenParkingCompletes()
+    {
+        Game game = Play("Wheat", 5, "enter LoadCrops; show; exit LoadCrops; show; enter LoadCrops; click Load; hold Accelerator; wait 1.6; show; wait 3; show; wait 1; show; enter TrolleyParking; wait 6; show");
+        Assert.Contains("Load [load]", game.Shown(0));
+        Assert.DoesNotContain("Load [load]", game.Shown(1));
+        Assert.Contains("WheatLoading", game.Shown(2));
+        Assert.DoesNotContain("LoadingMarker", game.Shown(2));
+        Assert.Contains("WheatPile1\n", game.Shown(2));
+        Assert.DoesNotContain("WheatPile2", game.Shown(2));
+        Assert.Equal(0f, Player(game.Shown(2))[3]);
+        Assert.Contains("WheatPile1\n    WheatPile2\n    WheatPile3", game.Shown(3));
+        Assert.DoesNotContain("WheatLoading", game.Shown(3));
+        Assert.Contains("Arrow pointing at TrolleyParking\n", game.Shown(3));
+        Assert.True(Player(game.Shown(4))[3] > 3f);
+        Assert.Contains("CompletePanel", game.Shown(5));
+    }
 }
