@@ -135,4 +135,88 @@ public class GameplayTests
         Assert.True(Player(game.Shown(4))[3] > 3f);
         Assert.Contains("CompletePanel", game.Shown(5));
     }
+
+    [Fact]
+    public void TrolleyParkingCompletesAndTheFinishPlaceFails()
+    {
+        Game game = Play("Rice", 6, "enter WrongParking; show; click Restart; wait 1; show; click Ok; enter TrolleyParking2; wait 6; show");
+        Assert.Contains("FailedPanel\n      Message \"Wrong parking! Level failed.\"", game.Shown(0));
+        Assert.Contains("> enter WrongParking\n[sound] level_fail\n", game.output);
+        Assert.Contains("ObjectivePanel", game.Shown(1));
+        Assert.DoesNotContain("FailedPanel", game.Shown(1));
+        Assert.Contains("AllDonePanel", game.Shown(2));
+    }
+
+    [Fact]
+    public void LevelCompleteUnlocksSavesAndShowsThePanelAfterOrbiting()
+    {
+        Game game = Play("Wheat", 6, "enter TrolleyParking2; wait 2; show; wait 2; show; wait 1.5; show; wait 0.5; show; click Next; show", "WheatLevel=5\nBestTime0_5=0.01\n");
+        Assert.NotEqual(Player(game.Shown(0))[4], Player(game.Shown(1))[4]);
+        Assert.DoesNotContain("CompletePanel", game.Shown(2));
+        Assert.Contains("CompletePanel\n      Message \"Level complete!\"\n      Time \"00:00\"\n      Medal1 [medal]\n      Medal2 [medal]\n      Medal3 [medal]", game.Shown(3));
+        Assert.Contains("> wait 0.5\n[sound] level_complete\n", game.output);
+        Assert.Contains("scene 1", game.Shown(4));
+        Assert.DoesNotContain("RiceVideo", game.Shown(4));
+        Assert.Contains("RiceMode=1", game.prefs);
+        Assert.Contains("BestTime0_5=0.01\n", game.prefs);
+        Assert.Contains("Medals0_5=3", game.prefs);
+
+        Game first = Play("Wheat", 3, "wait 3; enter Crop1; click AttachSprayer; click SprayOn; enter Crop1; enter Crop2; enter Crop3; enter Crop4; enter Crop5; wait 6; click Next; show", "WheatLevel=2\n");
+        Assert.Matches(@"BestTime0_2=3\.\d+", first.prefs);
+        Assert.Contains("WheatLevel=3", first.prefs);
+        Assert.Contains("scene 2", first.Shown());
+    }
+
+    [Fact]
+    public void TimeUpOffersMoreTimeByVideoOrFails()
+    {
+        Game game = Play("Wheat", 6, "wait 46; show; wait 23; show; wait 22; show; click WatchVideo; show; enter TrolleyParking2; wait 6; show");
+        Assert.Contains("Timer \"00:43\"\n    Medal1 [medal]\n    Medal2 [medal]\n    VehicleControls", game.Shown(0));
+        Assert.Contains("Timer \"00:20\"\n    Medal1 [medal]\n    VehicleControls", game.Shown(1));
+        Assert.Contains("MoreTimePanel", game.Shown(2));
+        Assert.Contains("Timer \"00:59\"", game.Shown(3));
+        Assert.DoesNotContain("MoreTimePanel", game.Shown(3));
+        Assert.Contains("Time \"01:30\"\n      Medal1 [medal]\n      Next", game.Shown(4));
+        Assert.Contains("Medals0_5=1", game.prefs);
+
+        Game failed = Play("Wheat", 6, "wait 91; click CancelVideo; show");
+        Assert.Contains("TimeUpPanel", failed.Shown());
+        Assert.Contains("> click CancelVideo\n[sound] button\n[sound] level_fail\n", failed.output);
+    }
+
+    [Fact]
+    public void PauseResumeRestartHomeAndSettingsInTheGame()
+    {
+        Game game = Play("Wheat", 4, "hold Accelerator; click Pause; wait 3; show; click TiltChoice; slide MusicSlider 0.2; show; click Resume; wait 1; show; click Pause; click Restart; wait 1; show; click Pause; click Home; show");
+        Assert.Contains("PausePanel", game.Shown(0));
+        Assert.Contains("Timer \"02:29\"", game.Shown(0));
+        Assert.Equal(0f, Player(game.Shown(0))[1]);
+        Assert.Contains("TiltChoice [tilt_pressed]", game.Shown(1));
+        Assert.Contains("TiltSign [tilt]", game.Shown(1));
+        Assert.Contains("Music volume 0.20", game.Shown(1));
+        Assert.Contains("Timer \"02:28\"", game.Shown(2));
+        Assert.True(Player(game.Shown(2))[1] > 0f);
+        Assert.Contains("ObjectivePanel", game.Shown(3));
+        Assert.Contains("scene 0", game.Shown(4));
+        Assert.Contains("SteeringSelection=2", game.prefs);
+        Assert.Contains("MusicVolume=0.2", game.prefs);
+    }
+
+    [Fact]
+    public void RatePopupAndCrossPromotionPopup()
+    {
+        Game rate = Play("Wheat", 3, "enter WrongParking; show; click Rate; show");
+        Assert.Contains("RatePanel", rate.Shown(0));
+        Assert.Contains("> click Rate\n[sound] button\n[browser] https://play.google.com/store/apps/details?id=com.example.farming&hl=en", rate.output);
+        Assert.DoesNotContain("RatePanel", rate.Shown(1));
+        Assert.Contains("Rating=1", rate.prefs);
+        Assert.DoesNotContain("RatePanel", Play("Wheat", 3, "enter WrongParking; show", "Rating=1\n").Shown());
+        Assert.DoesNotContain("RatePanel", Play("Wheat", 3, "enter WrongParking; click Dismiss; show").Shown());
+
+        Game promo = Play("Wheat", 2, "enter WrongParking; show; click PopUp1; click PopUp2; click PopUp3; click PopUp4; show");
+        string popUp = Regex.Match(promo.Shown(0), @"PopUpPanel\n      PopUp(\d) \[popup\d\]\n      CancelPopup").Groups[1].Value;
+        Assert.Single(Regex.Matches(promo.output, @"\[browser\]"));
+        Assert.Contains("[browser] https://store.example/apps/details?id=com.example.game" + popUp + "\n", promo.output);
+        Assert.DoesNotContain("PopUpPanel", promo.Shown(1));
+    }
 }
