@@ -161,6 +161,8 @@ public class LevelSelection : MonoBehaviour
     public void WatchVideo()
     {
         RewardedVideoReward.instance.m_rewardedVideoType = RewardedVideoType.LevelReward;
+        if (!UHMobileNative.instance.isRewardedVideoLoaded)
+            FailureToShow();
         UHMobileNative.instance.showRewardedVideo();
     }
 

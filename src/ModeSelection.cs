@@ -74,6 +74,8 @@ public class ModeSelection : MonoBehaviour
     public void WatchVideo()
     {
         RewardedVideoReward.instance.m_rewardedVideoType = RewardedVideoType.ModeReward;
+        if (!UHMobileNative.instance.isRewardedVideoLoaded)
+            FailureToShow();
         UHMobileNative.instance.showRewardedVideo();
     }
 

@@ -79,17 +79,19 @@ public class MenuTests
     [Fact]
     public void LevelSelectionShowsLocksUnlocksByVideoAndSelects()
     {
-        Game game = new Game("click Play; click Wheat; show; click Level4; show; click Ok; click Level3; wait 0.1; show; click Level1; click Select; wait 2; click Ok; show", "WheatLevel=1\n");
+        Game game = new Game("click Play; click Wheat; show; click Level4; show; click Ok; click Level3; click Level4; show; click Ok; wait 0.1; show; click Level1; click Select; wait 2; click Ok; show", "WheatLevel=1\n");
         string levels = game.Shown(0);
         Assert.Contains("Objective \"Attach the planter and sow the wheat.\"", levels);
         Assert.DoesNotContain("InfoLock", levels);
         Assert.Contains("Level1 [level1]\n  Level2 [level2_pressed]\n  Level3 [level3]\n    Lock [video_unlock]\n  Level4 [level4]\n    Lock [lock]", levels);
         Assert.Contains("LockedPanel", game.Shown(1));
         Assert.Contains("InfoLock [info_lock]", game.Shown(1));
-        Assert.Contains("Level3 [level3]\n  Level4 [level4]\n    Lock [video_unlock]", game.Shown(2));
+        Assert.Contains("VideoPanel\n    Message \"No video is available right now.\"", game.Shown(2));
+        Assert.DoesNotContain("VideoPanel", game.Shown(3));
+        Assert.Contains("Level3 [level3]\n  Level4 [level4]\n    Lock [video_unlock]", game.Shown(3));
         Assert.Contains("WheatLevel=2", game.prefs);
-        Assert.Contains("player Tractor", game.Shown(3));
-        Assert.Contains("AttachPlough", game.Shown(3));
+        Assert.Contains("player Tractor", game.Shown(4));
+        Assert.Contains("AttachPlough", game.Shown(4));
     }
 
     [Fact]
