@@ -180,7 +180,7 @@ namespace UnityEngine
 
         internal static void Wake(GameObject go)
         {
-            if (quiet > 0 || prefabs.Contains(go) || go.dying || !go.activeInHierarchy)
+            if (quiet > 0 || prefabs.Contains(go) || !go.activeInHierarchy)
                 return;
             foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
             {

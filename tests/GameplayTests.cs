@@ -198,6 +198,8 @@ public class GameplayTests
         Assert.True(Player(game.Shown(2))[1] > 0f);
         Assert.Contains("ObjectivePanel", game.Shown(3));
         Assert.Contains("scene 0", game.Shown(4));
+        Assert.Single(Regex.Matches(game.Shown(4), "  UHMobileNative\n"));
+        Assert.Contains(" UHD another instance of UHMopubManager found, deleting object with name: MoPubManager", game.output);
         Assert.Contains("SteeringSelection=2", game.prefs);
         Assert.Contains("MusicVolume=0.2", game.prefs);
     }
