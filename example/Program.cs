@@ -58,7 +58,7 @@ public static class Program
         else if (verb == "slide" && rest.Contains(' ') && Active<Slider>(rest.Substring(0, rest.LastIndexOf(' '))) != null
                  && float.TryParse(rest.Substring(rest.LastIndexOf(' ') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out number))
             Active<Slider>(rest.Substring(0, rest.LastIndexOf(' '))).value = number;
-        else if (verb == "wheel" && (rest == "free" || isNumber) && Active<Image>("SteeringWheel") != null)
+        else if (verb == "wheel" && (rest == "free" || isNumber) && Active<Image>("SteeringWheel") != null && Active<SteeringWheel>("EventHandling") != null)
             Wheel(rest == "free" ? (float?)null : number);
         else if (verb == "tilt" && isNumber)
             Input.acceleration = new Vector3(number, 0f, 0f);
