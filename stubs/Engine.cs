@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static List<Action> later = new List<Action>();
-        static readonly List<Object> doomed = new List<Object>();
+        static readonly List<GameObject> doomed = new List<GameObject>();
         static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
         /// <summary>How many frames a background load takes.</summary>
         public static int asyncLoadFrames = 20;
@@ -246,15 +246,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Destroy(Object target)
+        internal static void Destroy(GameObject go)
         {
-            GameObject go = target as GameObject;
-            if (go == null)
-            {
-                target.dying = true;
-                doomed.Add(target);
-                return;
-            }
             foreach (GameObject part in Tree(go))
             {
                 part.dying = true;
@@ -271,25 +264,19 @@ namespace UnityEngine
             return tree;
         }
 
-        static void Kill(Object target)
+        static void Kill(GameObject go)
         {
-            target.destroyed = true;
-            GameObject go = target as GameObject;
-            if (target is GameObject)
-            {
-                objects.Remove(go);
-                foreach (Component component in go.components)
-                    component.destroyed = true;
-                if (go.transform.parent != null && !go.transform.parent.gameObject.dying)
-                    go.transform.parent = null;
-            }
-            else
-                ((Component)target).gameObject.components.Remove((Component)target);
+            go.destroyed = true;
+            objects.Remove(go);
+            foreach (Component component in go.components)
+                component.destroyed = true;
+            if (go.transform.parent != null && !go.transform.parent.gameObject.dying)
+                go.transform.parent = null;
         }
 
         static void EndOfFrame()
         {
-            foreach (Object target in doomed.ToList())
+            foreach (GameObject target in doomed.ToList())
                 Kill(target);
             doomed.Clear();
 

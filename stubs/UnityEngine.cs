@@ -68,13 +68,12 @@ namespace UnityEngine
 
         public static void Destroy(Object target)
         {
-            Engine.Destroy(target);
+            Engine.Destroy((GameObject)target);
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.keep = true;
+            ((GameObject)target).keep = true;
         }
     }
 
