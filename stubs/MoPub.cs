@@ -1,8 +1,8 @@
 /*
  * Stand-in for the MoPub ad SDK and its ad server. Every request for a unit id is filled, and the
  * answer arrives through MoPubManager's static callbacks on a later frame; a request for an empty
- * unit id fails with an error message that holds the id before its first colon. Shown ads are
- * printed, as the device's screen would show them.
+ * unit id fails with an error message that holds the id before its first colon. A created banner
+ * shows as soon as its request is filled. Shown ads are printed, as the device's screen would show them.
  */
 using System;
 using System.Collections.Generic;
@@ -69,6 +69,11 @@ public static class MoPub
     public static void createBanner(string adUnitId, Enum position)
     {
         Request(adUnitId, "banner", banners, () => MoPubManager.onAdLoadedEvent, () => MoPubManager.onAdFailedEvent);
+        Engine.Later(() =>
+        {
+            if (banners.Contains(adUnitId))
+                showBanner(adUnitId, true);
+        });
     }
 
     public static void showBanner(string adUnitId, bool shouldShow)

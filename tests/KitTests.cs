@@ -8,10 +8,10 @@ public class KitTests
     [Fact]
     public void BannerLoadsShowsAndHidesUnlessAdsAreRemoved()
     {
-        string output = new Game("gui Show; gui Load; wait 0.1; gui Show; gui Hide", "", true).output;
-        Assert.Contains(" UHD Load called for Banner Ad (Attempt: 0)\nNo Banner Loaded. Reloading\n> gui Load\n UHD Banner Ad Loaded\n", output);
-        Assert.Contains("> gui Show\nBanner is loaded, Showing.\n UHD Show called for Banner Ad\n[MoPub] banner banner-main shown\n", output);
-        Assert.Contains("> gui Hide\n[MoPub] banner banner-main hidden\n", output);
+        string output = new Game("wait 1.5; gui Hide; gui Show; click Play; click Wheat; click Select", "", true).output;
+        Assert.Contains(" UHD Load called for Banner Ad (Attempt: 0)\nNo Banner Loaded. Reloading\n UHD Banner Ad Loaded\n[MoPub] banner banner-main shown\n> gui Hide\n", output);
+        Assert.Contains("> gui Hide\n[MoPub] banner banner-main hidden\n> gui Show\nBanner is loaded, Showing.\n UHD Show called for Banner Ad\n[MoPub] banner banner-main shown\n", output);
+        Assert.Contains("> click Select\n[sound] button\n[MoPub] banner banner-main hidden\n", output);
 
         string removed = new Game("gui Load; wait 0.1; gui Show; wait 2", "UH_ADS_REMOVED=1\n", true).output;
         Assert.DoesNotContain("[MoPub] banner banner-main shown", removed);
