@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
     {
         PlayerStop(false);
         vehicle_control.StopAudioSource(false);
-        time_system.TimeStopResume(true);
+        time_system.TimeStopResume(false);
         StartCoroutine(waitForSound());
         
         if (value == 5)

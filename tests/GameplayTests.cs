@@ -150,13 +150,14 @@ public class GameplayTests
     [Fact]
     public void LevelCompleteUnlocksSavesAndShowsThePanelAfterOrbiting()
     {
-        Game game = Play("Wheat", 6, "enter TrolleyParking2; wait 2; show; wait 2; show; wait 1.5; show; wait 0.5; show; click Next; show", "WheatLevel=5\nBestTime0_5=0.01\n");
+        Game game = Play("Wheat", 6, "enter TrolleyParking2; wait 2; show; wait 2; show; wait 1.5; show; wait 0.5; show; wait 2; show; click Next; show", "WheatLevel=5\nBestTime0_5=0.01\n");
         Assert.NotEqual(Player(game.Shown(0))[4], Player(game.Shown(1))[4]);
         Assert.DoesNotContain("CompletePanel", game.Shown(2));
         Assert.Contains("CompletePanel\n      Message \"Level complete!\"\n      Time \"00:00\"\n      Medal1 [medal]\n      Medal2 [medal]\n      Medal3 [medal]", game.Shown(3));
         Assert.Contains("> wait 0.5\n[sound] level_complete\n", game.output);
-        Assert.Contains("scene 1", game.Shown(4));
-        Assert.DoesNotContain("RiceVideo", game.Shown(4));
+        Assert.Equal(Regex.Match(game.Shown(3), "Timer \"[^\"]*\"").Value, Regex.Match(game.Shown(4), "Timer \"[^\"]*\"").Value);
+        Assert.Contains("scene 1", game.Shown(5));
+        Assert.DoesNotContain("RiceVideo", game.Shown(5));
         Assert.Contains("RiceMode=1", game.prefs);
         Assert.Contains("BestTime0_5=0.01\n", game.prefs);
         Assert.Contains("Medals0_5=3", game.prefs);
@@ -179,8 +180,9 @@ public class GameplayTests
         Assert.Contains("Time \"01:30\"\n      Medal1 [medal]\n      Next", game.Shown(4));
         Assert.Contains("Medals0_5=1", game.prefs);
 
-        Game failed = Play("Wheat", 6, "wait 91; click CancelVideo; show");
+        Game failed = Play("Wheat", 6, "wait 91; click CancelVideo; wait 1; show");
         Assert.Contains("TimeUpPanel", failed.Shown());
+        Assert.DoesNotContain("MoreTimePanel", failed.Shown());
         Assert.Contains("> click CancelVideo\n[sound] button\n[sound] level_fail\n", failed.output);
     }
 
