@@ -15,7 +15,7 @@ public class RandomIconsHandling : MonoBehaviour
     bool check;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         anim = new Animation[icon_positions.Length];
         link_index = new int[icon_positions.Length];

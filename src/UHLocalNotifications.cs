@@ -62,7 +62,7 @@ public class UHLocalNotifications : MonoBehaviour
         }
         get
         {
-            return PlayerPrefs.GetInt("UH_NOTIFICATION_INDEX");
+            return PlayerPrefs.GetInt("UH_NOTIFICATION_INDEX") % notificaitonText.Length;
         }
     }
 
@@ -97,14 +97,14 @@ public class UHLocalNotifications : MonoBehaviour
         //Check if already registered a notification today.
         if (autoBlock)
         {
-            if (registeredDate == System.DateTime.Now.Day)
+            if (registeredDate == (int)(System.DateTime.Today.Ticks / TimeSpan.TicksPerDay))
             {
                 Debug.Log(" UHD Local notification already registered for the current date.");
                 return;
             }
         }
         //Update New date.
-        registeredDate = System.DateTime.Now.Day;
+        registeredDate = (int)(System.DateTime.Today.Ticks / TimeSpan.TicksPerDay);
 
         //Extract title name if not provided
         if (gameTitle == string.Empty)

@@ -205,7 +205,8 @@ public class UHMobileNative : MonoBehaviour
         {
             case 0:
                 //Ad system
-                drawAdsMenu();
+                if (mopubManager != null)
+                    drawAdsMenu();
                 break;
 
             case 1:

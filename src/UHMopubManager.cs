@@ -141,8 +141,11 @@ public class UHMopubManager : MonoBehaviour
 		MoPubManager.onInterstitialFailedEvent += (obj) => {
 
 			// Failure callbacks carry an error message rather than a bare id, so the id is parsed
-			// out of it before the lookup.
-			interstitialAdUnits.adUnitWithId (unitIdFromErrorMsg (obj)).failedToLoad ();
+			// out of it before the lookup; an id that matches no interstitial unit is only logged.
+			UHAdUnit adUnit = interstitialAdUnits.adUnitWithId (unitIdFromErrorMsg (obj));
+			if (adUnit != null) {
+				adUnit.failedToLoad ();
+			}
 			Debug.Log (" UHD Interstitial Ad Failed " + obj);
 
 		};
