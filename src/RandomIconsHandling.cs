@@ -73,17 +73,17 @@ public class RandomIconsHandling : MonoBehaviour
     public int DuplicationCheck(int index)
     {
         bool check = true;
-        int temp = 0;
+        int icon_index = 0;
         if (index == 0)
-            temp = Random.Range(0, maximum_icons);
+            icon_index = Random.Range(0, maximum_icons);
 
         while (check && index > 0)
         {
-            temp = Random.Range(0, maximum_icons);
+            icon_index = Random.Range(0, maximum_icons);
             int j = index - 1;
             for (; j >= 0; j--)
             {
-                if (temp == link_index[j])
+                if (icon_index == link_index[j])
                 {
                     j = -1;
                 }
@@ -96,7 +96,7 @@ public class RandomIconsHandling : MonoBehaviour
 
         }
 
-        return temp;
+        return icon_index;
     }
 
 

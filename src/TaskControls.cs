@@ -197,14 +197,14 @@ public class TaskControls : MonoBehaviour
     /// </summary>
     IEnumerator wait()
     {
-        int temp = DataStorage.current_mode;
+        int stock_index = DataStorage.current_mode;
 
         for (int i = 0; i < 3; i++)
         {
             yield return new WaitForSeconds(1.5f);
 
-            stock[temp].SetActive(true);
-            temp += 2;
+            stock[stock_index].SetActive(true);
+            stock_index += 2;
         }
 
         loading_crops_particle[DataStorage.current_mode].SetActive(false);

@@ -109,11 +109,11 @@ public class TimeSystem : MonoBehaviour
         timeFormat = string.Format("{0:00}:{1:00}", minute, second);
         game_over_time.text = string.Empty + timeFormat;
 
-        float t = DataStorage.BestTime(DataStorage.current_level);
+        float best_time = DataStorage.BestTime(DataStorage.current_level);
 
         // A stored best time of 0 is treated as no best time yet, so the first finish always
         // saves.
-        if (total_time < t || t == 0f)
+        if (total_time < best_time || best_time == 0f)
         {
             DataStorage.BestTime(DataStorage.current_level, total_time);
         }
@@ -135,11 +135,11 @@ public class TimeSystem : MonoBehaviour
 
 
   
-        int x = DataStorage.Medals(DataStorage.current_level);
-        Debug.Log(x + "  Medals " + medals);
+        int saved_medals = DataStorage.Medals(DataStorage.current_level);
+        Debug.Log(saved_medals + "  Medals " + medals);
 
         // The stored medal count for the level is only ever raised, never lowered.
-        if (x < medals)
+        if (saved_medals < medals)
         {
             DataStorage.Medals(DataStorage.current_level, medals);
         }

@@ -13,13 +13,13 @@ public class UHAdUnits
 
     public string[] idArray()
     {
-        List<string> buildState = new List<string>();
+        List<string> ids = new List<string>();
         foreach (UHAdUnit unit in adUnits)
         {
-            buildState.Add(unit.id);
+            ids.Add(unit.id);
         }
 
-        return buildState.ToArray();
+        return ids.ToArray();
     }
 
     public UHAdUnit adUnitWithId(string id)

@@ -26,7 +26,7 @@ public class UHMobileNative : MonoBehaviour
     private IAP                inAppManager;
     private UHAnalyticsManager analyticsManager;
     private UHLocalNotifications notificationManager;
-    private UHGameUtils           gameUtilisManager;
+    private UHGameUtils           gameUtilsManager;
 
 
     //Singleton
@@ -77,8 +77,8 @@ public class UHMobileNative : MonoBehaviour
         if (notificationManager == null)
             Debug.LogWarning("LocalNotification not found. UHMobileNative will not be able to handle any notification related calls.");
 
-        gameUtilisManager = gameObject.GetComponentInChildren<UHGameUtils>();
-        if (gameUtilisManager == null)
+        gameUtilsManager = gameObject.GetComponentInChildren<UHGameUtils>();
+        if (gameUtilsManager == null)
             Debug.LogWarning("UHGameUtils not found. UHMobileNative will not be able to handle any game-utility related calls.");
 
         //Prevent destruction.
@@ -177,12 +177,12 @@ public class UHMobileNative : MonoBehaviour
 
     public void openRateUsPage()
     {
-        gameUtilisManager.rateUsLink();
+        gameUtilsManager.rateUsLink();
     }
 
     public void openMoreAppsPage()
     {
-        gameUtilisManager.moreAppsLink();
+        gameUtilsManager.moreAppsLink();
     }
     #endregion
 
@@ -396,7 +396,7 @@ public class UHMobileNative : MonoBehaviour
         maxSpace -= inAppManager == null ? 1 : 0;
         maxSpace -= analyticsManager == null ? 1 : 0;
         maxSpace -= notificationManager == null ? 1 : 0;
-        maxSpace -= gameUtilisManager == null ? 1 : 0;
+        maxSpace -= gameUtilsManager == null ? 1 : 0;
 
         float buttonWidth = Screen.width / Mathf.Max(maxSpace, 1);
         float buttonHeight = 100;
@@ -439,7 +439,7 @@ public class UHMobileNative : MonoBehaviour
             }
         }
 
-        if (gameUtilisManager != null)
+        if (gameUtilsManager != null)
         {
             X += buttonWidth;
             if (GUI.Button(new Rect(X, Y, buttonWidth, buttonHeight), " Game Utilities ", buttonStyle))

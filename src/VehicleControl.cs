@@ -32,7 +32,7 @@ public class VehicleControl : MonoBehaviour
 
     bool is_game_over;
 
-    float temp;
+    float smoothed_steer;
 
     void Awake()
     {
@@ -97,8 +97,8 @@ public class VehicleControl : MonoBehaviour
             {
                 // Moves 5% of the remaining gap each frame: going from 0 toward 1 gives 0.05 after
                 // one frame and about 0.40 after ten. The rate depends on frame rate.
-                temp = Mathf.Lerp(temp, steer_value, 0.05f);
-                vc.steerInput = temp;
+                smoothed_steer = Mathf.Lerp(smoothed_steer, steer_value, 0.05f);
+                vc.steerInput = smoothed_steer;
             }
             else if (input_choice == (int)DataStorage.SteeringInputChoice.SteeringWheel)
             {
@@ -107,8 +107,8 @@ public class VehicleControl : MonoBehaviour
             }
             else if (input_choice == (int)DataStorage.SteeringInputChoice.Acceleration)
             {
-                temp = Mathf.Lerp(temp, Input.acceleration.x, 0.05f);
-                vc.steerInput = temp;
+                smoothed_steer = Mathf.Lerp(smoothed_steer, Input.acceleration.x, 0.05f);
+                vc.steerInput = smoothed_steer;
             }
 
             //Setting the volume and pitch of the audiosource
