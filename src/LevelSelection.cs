@@ -99,9 +99,9 @@ public class LevelSelection : MonoBehaviour
     private void UpdateObjective(int value)
     {
         if (DataStorage.current_mode == 0)
-            objective.text = "" + wheat_objective[value];
+            objective.text = wheat_objective[value];
         else
-            objective.text = "" + rice_objective[value];
+            objective.text = rice_objective[value];
 
         if (value <= level_range)
             info_lock.SetActive(false);

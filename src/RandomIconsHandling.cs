@@ -63,8 +63,7 @@ public class RandomIconsHandling : MonoBehaviour
         for (int i = 0; i < icon_positions.Length; i++)
         {
             link_index[i] = DuplicationCheck(i);
-            int temp = link_index[i];
-            icon_positions[i].sprite = icons[temp];
+            icon_positions[i].sprite = icons[link_index[i]];
             anim[i].Play();
         }
 
@@ -104,18 +103,15 @@ public class RandomIconsHandling : MonoBehaviour
     {
         if (name == "Game1")
         {
-            int value = link_index[0];
-            Application.OpenURL(links[value]);
+            Application.OpenURL(links[link_index[0]]);
         }
         else if (name == "Game2")
         {
-            int value = link_index[1];
-            Application.OpenURL(links[value]);
+            Application.OpenURL(links[link_index[1]]);
         }
         else if (name == "Game3")
         {
-            int value = link_index[2];
-            Application.OpenURL(links[value]);
+            Application.OpenURL(links[link_index[2]]);
         }
 
     }

@@ -82,9 +82,7 @@ public class SoundManager : MonoBehaviour
     {
         if (value == true)
         {
-            float temp = DataStorage.SoundVolume();
-            audio_source[2].volume = 0;
-            audio_source[2].volume = temp/4;
+            audio_source[2].volume = DataStorage.SoundVolume()/4;
         }
 
         else

@@ -55,7 +55,7 @@ public class TimeSystem : MonoBehaviour
             int second = (int)seconds;
 
             timeFormat = string.Format("{0:00}:{1:00}", minute, second);
-            timer.text = string.Empty + timeFormat;
+            timer.text = timeFormat;
 
             if (time <= 0f)
             {
@@ -107,7 +107,7 @@ public class TimeSystem : MonoBehaviour
         int second = (int)seconds;
 
         timeFormat = string.Format("{0:00}:{1:00}", minute, second);
-        game_over_time.text = string.Empty + timeFormat;
+        game_over_time.text = timeFormat;
 
         float best_time = DataStorage.BestTime(DataStorage.current_level);
 

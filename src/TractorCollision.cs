@@ -79,7 +79,7 @@ public class TractorCollision : MonoBehaviour
 
     void GenerateSkid()
     {
-        skid = Instantiate(prefab) as GameObject;
+        skid = Instantiate(prefab);
         skid.transform.rotation = Quaternion.Euler(new Vector3(-90f, 0f,0f));
 
         line_renderer = skid.GetComponent<LineRenderer>();

@@ -256,8 +256,7 @@ public class UHMopubManager : MonoBehaviour
 		string[] seperatedErr = errMsg.Split (':');
 
 		//first seperation AdUnitID
-		string[] secondSeperation = (seperatedErr [0].Split (' '));
-		;
+		string[] secondSeperation = seperatedErr [0].Split (' ');
 		return secondSeperation [secondSeperation.Length - 1];
 	}
 
