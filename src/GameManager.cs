@@ -39,16 +39,16 @@ public class GameManager : MonoBehaviour
         vehicle_controller.SteeringInputChoice(input_choice);
         for (int i = 1; i < 6; i++)
         {
-            if (input_choice == 0 && i < 4)
+            if (input_choice == (int)DataStorage.SteeringInputChoice.Button && i < 4)
             {
                 vehicle_controls.transform.GetChild(i).gameObject.SetActive(true);
             }
-            else if (input_choice == 2 && (i == 5 || i == 1))
+            else if (input_choice == (int)DataStorage.SteeringInputChoice.Acceleration && (i == 5 || i == 1))
             {
                 vehicle_controls.transform.GetChild(i).gameObject.SetActive(true);
                 continue;
             }
-            else if (input_choice == 1 && i == 4)
+            else if (input_choice == (int)DataStorage.SteeringInputChoice.SteeringWheel && i == 4)
             {
                 vehicle_controls.transform.GetChild(i).gameObject.SetActive(true);
             }
