@@ -1,6 +1,6 @@
 /*
  * Runs the level countdown, takes away gameplay medals as time runs low, and at the end records
- * elapsed time, best time and medal count in DataStorage. Update ticks only while check is true.
+ * elapsed time, best time and medal count in DataStorage. Update ticks only while is_counting is true.
  * When time runs out it calls RewardedPanel(0) on the GameManager on the same object. ResetTime
  * adds its time to total_time, so GameOverTime can report elapsed time as total_time minus the
  * time left.
@@ -22,7 +22,7 @@ public class TimeSystem : MonoBehaviour
 
     GameManager manager;
 
-    bool check;
+    bool is_counting;
 
     float total_time;
 
@@ -37,12 +37,12 @@ public class TimeSystem : MonoBehaviour
 
         time = required_time[DataStorage.current_level];
         total_time = time;
-        check = true; 
+        is_counting = true; 
     }
 
     void Update()
     {
-        if (check)
+        if (is_counting)
         {
             time -= Time.deltaTime;
 
@@ -60,7 +60,7 @@ public class TimeSystem : MonoBehaviour
             if (time <= 0f)
             {
                 manager.RewardedPanel(0);
-                check = false;
+                is_counting = false;
             }
 
             // With a 120 s limit, the third medal goes below 60 s and the second below 30 s.
@@ -83,13 +83,13 @@ public class TimeSystem : MonoBehaviour
 
     public void TimeStopResume(bool value)
     {
-        check = value;
+        is_counting = value;
     }
 
     public void ResetTime(float t)
     {
         time = t;
-        check = true;
+        is_counting = true;
 
         // Example: a 120 s level that expires and then gets ResetTime(30) has total_time 150.
         // Finishing with 20 s left reports 130 s.

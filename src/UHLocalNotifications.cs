@@ -109,8 +109,8 @@ public class UHLocalNotifications : MonoBehaviour
         //Extract title name if not provided
         if (gameTitle == string.Empty)
         {
-            string[] name = Application.dataPath.Split('/');
-            gameTitle     = name[name.Length - 2];
+            string[] folders = Application.dataPath.Split('/');
+            gameTitle     = folders[folders.Length - 2];
         }
 
         //Register notification.
