@@ -364,8 +364,6 @@ public class UHMobileNative : MonoBehaviour
 
     void drawAnalyticsMenu()
     {
-        IAnalytics analytics  = MonoSingleton<Flurry>.Instance;
-
         if (GUI.Button(new Rect(10, 200, Screen.width - 20, 100), "Log Event"))
         {
             logAnalyticsEvent();

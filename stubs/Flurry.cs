@@ -6,12 +6,6 @@ using UnityEngine;
 
 namespace Analytics
 {
-    public interface IAnalytics
-    {
-        void StartSession(string apiKey);
-        void LogEvent(string eventName);
-    }
-
     /// <summary>Makes the one instance of T on first use and keeps it across scene loads.</summary>
     public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
     {
@@ -32,7 +26,7 @@ namespace Analytics
         }
     }
 
-    public class Flurry : MonoSingleton<Flurry>, IAnalytics
+    public class Flurry : MonoSingleton<Flurry>
     {
         string apiKey;
 
