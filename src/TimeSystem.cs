@@ -1,6 +1,6 @@
 /*
  * Runs the level countdown, takes away gameplay medals as time runs low, and at the end records
- * elapsed time, best time and medal count in DataStorage. Update ticks only while is_counting is true.
+ * elapsed time, best time and medal count in DataStorage. Update ticks only while is_counting.
  * When time runs out it calls RewardedPanel(0) on the GameManager on the same object. ResetTime
  * adds its time to total_time, so GameOverTime can report elapsed time as total_time minus the
  * time left.
